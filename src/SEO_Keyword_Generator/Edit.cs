@@ -53,7 +53,7 @@ namespace Keyword_Scraper {
             this.Controls.Add(this.labelKeyword);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
             this.Name = "Edit";
-            this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
+            this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "Edit";
             this.ResumeLayout(false);
             this.PerformLayout();
