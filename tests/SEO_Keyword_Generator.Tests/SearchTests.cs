@@ -58,7 +58,6 @@ namespace Keyword_Scraper.Tests {
             Stopwatch watch = Stopwatch.StartNew();
             while (condition()) {
                 Assert.True(watch.Elapsed < TimeSpan.FromSeconds(30), "timed out");
-                Application.DoEvents();
                 Thread.Sleep(20);
             }
         }
@@ -107,7 +106,8 @@ namespace Keyword_Scraper.Tests {
 
         [Fact]
         public void Exit_EndsARunningSearchAndQuits() {
-            // Application.Exit ends the message loop of the thread that calls it: this test has a thread of its own.
+            // Application.Exit ends the message loop of the thread that calls it: this test has a thread of its own,
+            // and afterwards takes off the quit message that Mono also posts to the thread that started WinForms.
             form.Dispose();
             Exception failure = null;
             Thread thread = new Thread(() => {
@@ -122,6 +122,7 @@ namespace Keyword_Scraper.Tests {
             });
             thread.Start();
             thread.Join();
+            Application.DoEvents();
             Assert.Null(failure);
         }
     }
