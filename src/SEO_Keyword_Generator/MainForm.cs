@@ -816,23 +816,25 @@ namespace Keyword_Scraper {
             }
         }
 
-        private void saveEditedKeywordandUrl(string keyword, string url) {
-            listViewKeywords.SelectedItems[0].SubItems[0].Text = keyword;
-            listViewKeywords.SelectedItems[0].SubItems[1].Text = url;
+        private void saveEditedKeywordandUrl(ListViewItem item, string keyword, string url) {
+            item.SubItems[0].Text = keyword;
+            item.SubItems[1].Text = url;
         }
 
         private void listViewKeywords_DoubleClick(object sender, EventArgs e) {
             if (listViewKeywords.SelectedItems.Count != 0) {
+                ListViewItem item = listViewKeywords.SelectedItems[0];
                 Edit edit = new Edit(listViewKeywords.SelectedItems[0].SubItems[0].Text, listViewKeywords.SelectedItems[0].SubItems[1].Text);
-                edit.save = new Edit.SaveEditedKeywordandUrl(saveEditedKeywordandUrl);
+                edit.save = delegate(string keyword, string url) { saveEditedKeywordandUrl(item, keyword, url); };
                 edit.Show();
             }
         }
 
         private void toolStripMenuItemEditKeywordandUrl_Click(object sender, EventArgs e) {
             if (listViewKeywords.SelectedItems.Count != 0) {
+                ListViewItem item = listViewKeywords.SelectedItems[0];
                 Edit edit = new Edit(listViewKeywords.SelectedItems[0].SubItems[0].Text, listViewKeywords.SelectedItems[0].SubItems[1].Text);
-                edit.save = new Edit.SaveEditedKeywordandUrl(saveEditedKeywordandUrl);
+                edit.save = delegate(string keyword, string url) { saveEditedKeywordandUrl(item, keyword, url); };
                 edit.Show();
             }
         }

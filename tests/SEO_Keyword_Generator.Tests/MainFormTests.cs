@@ -160,5 +160,18 @@ namespace Keyword_Scraper.Tests {
             Assert.Equal(new[] { "www.mysite.example", "www.other.example" }, texts("listViewKeywords", 1));
             Assert.True(edit.IsDisposed);
         }
+
+        [Fact]
+        public void Edit_SavesToTheRowItWasOpenedForWhenTheSelectionMoves() {
+            addRows("listViewKeywords", "seo tools", "seo tips");
+            items("listViewKeywords")[1].Selected = true;
+            find<ListView>("listViewKeywords").ContextMenuStrip.Items["toolStripMenuItemEditKeywordandUrl"].PerformClick();
+            Edit edit = Application.OpenForms.OfType<Edit>().Single();
+            items("listViewKeywords")[0].Selected = true;
+            items("listViewKeywords")[1].Selected = false;
+            ((TextBox)edit.Controls.Find("textBoxKeyword", true).Single()).Text = "best seo tips";
+            ((Button)edit.Controls.Find("buttonSave", true).Single()).PerformClick();
+            Assert.Equal(new[] { "seo tools", "best seo tips" }, texts("listViewKeywords"));
+        }
     }
 }
