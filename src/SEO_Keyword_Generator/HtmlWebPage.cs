@@ -7,12 +7,17 @@ namespace MyHtml {
         public string getWebPage() {
             HttpWebRequest request = (HttpWebRequest)WebRequest.Create(URL);
             request.AllowAutoRedirect = true;
-            HttpWebResponse response = (HttpWebResponse)request.GetResponse();
-            StreamReader sr = new StreamReader(response.GetResponseStream());
-            string source = sr.ReadToEnd();
-            sr.Close();
-            response.Close();
-            return source;
+            try {
+                HttpWebResponse response = (HttpWebResponse)request.GetResponse();
+                StreamReader sr = new StreamReader(response.GetResponseStream());
+                string source = sr.ReadToEnd();
+                sr.Close();
+                response.Close();
+                return source;
+            } catch {
+                request.Abort();
+                throw;
+            }
         }
     }
 }

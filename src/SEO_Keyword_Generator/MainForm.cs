@@ -53,8 +53,14 @@ namespace Keyword_Scraper {
         private ToolStripMenuItem toolStripMenuItemEditKeywordandUrl;
         private Thread searchThread;
         private ThreadStart searchThreadStart;
+        private ListViewItem[] searchKeywords;
 
         protected override void Dispose(bool disposing) {
+            if (disposing && (searchThread != null))
+                if (searchThread.IsAlive) {
+                    searchThread.Abort();
+                    searchThread.Join();
+                }
             if (disposing && (components != null)) {
                 components.Dispose();
             }
@@ -442,7 +448,7 @@ namespace Keyword_Scraper {
                 listViewMainKeywords.Items.Add(listViewItem.SubItems[0].Text);
         }
         private void search() {
-            foreach (ListViewItem listViewItem in listViewMainKeywords.Items) {
+            foreach (ListViewItem listViewItem in searchKeywords) {
                 string key = listViewItem.Text;
                 HtmlWebPage html = new HtmlWebPage();
                 string source = "";
@@ -451,7 +457,7 @@ namespace Keyword_Scraper {
                     try {
                         html.URL = "http://clients1.google.com/complete/search?hl=en&q=" + key + "&cp=" + key.Length;
                         source = html.getWebPage();
-                        Regex r = new Regex("\"" + Regex.Escape(key));
+                        Regex r = new Regex("\"" + Regex.Escape(key), RegexOptions.IgnoreCase);
                         MatchCollection mc = r.Matches(source);
                         foreach (Match m in mc) {
                             int i1 = m.Index + m.Length;
@@ -466,8 +472,10 @@ namespace Keyword_Scraper {
                                     promoteWebsite = shortenUrl(promoteWebsite);
                                 ListViewItem item = new ListViewItem(newKey);
                                 item.SubItems.Add(promoteWebsite);
-                                listViewKeywords.Items.Add(item);
-                                labelSuggestionsFound.Text = "Suggestions found : " + listViewKeywords.Items.Count;
+                                this.Invoke((MethodInvoker)delegate {
+                                    listViewKeywords.Items.Add(item);
+                                    labelSuggestionsFound.Text = "Suggestions found : " + listViewKeywords.Items.Count;
+                                });
                             }
                         }
                     } catch { }
@@ -490,8 +498,10 @@ namespace Keyword_Scraper {
                                 promoteWebsite = shortenUrl(promoteWebsite);
                             ListViewItem item = new ListViewItem(newKey);
                             item.SubItems.Add(promoteWebsite);
-                            listViewKeywords.Items.Add(item);
-                            labelSuggestionsFound.Text = "Suggestions found : " + listViewKeywords.Items.Count;
+                            this.Invoke((MethodInvoker)delegate {
+                                listViewKeywords.Items.Add(item);
+                                labelSuggestionsFound.Text = "Suggestions found : " + listViewKeywords.Items.Count;
+                            });
                         }
                     } catch { }
                 }
@@ -500,7 +510,7 @@ namespace Keyword_Scraper {
                     try {
                         html.URL = "http://api.bing.com/qsonhs.aspx?FORM=ASAPIH&mkt=en-US&opt=ehl&type=cb&cb=sa_inst.setData&q=" + key;
                         source = html.getWebPage();
-                        Regex r = new Regex("\"Txt\":\"" + Regex.Escape(key));
+                        Regex r = new Regex("\"Txt\":\"" + Regex.Escape(key), RegexOptions.IgnoreCase);
                         MatchCollection mc = r.Matches(source);
                         foreach (Match m in mc) {
                             int i1 = m.Index + m.Length;
@@ -516,8 +526,10 @@ namespace Keyword_Scraper {
                                     promoteWebsite = shortenUrl(promoteWebsite);
                                 ListViewItem item = new ListViewItem(newKey);
                                 item.SubItems.Add(promoteWebsite);
-                                listViewKeywords.Items.Add(item);
-                                labelSuggestionsFound.Text = "Suggestions found : " + listViewKeywords.Items.Count;
+                                this.Invoke((MethodInvoker)delegate {
+                                    listViewKeywords.Items.Add(item);
+                                    labelSuggestionsFound.Text = "Suggestions found : " + listViewKeywords.Items.Count;
+                                });
                             }
                         }
                     } catch { }
@@ -527,7 +539,7 @@ namespace Keyword_Scraper {
                     try {
                         html.URL = "http://suggestqueries.google.com/complete/search?hl=en&ds=yt&client=youtube&hjson=t&jsonp=window.yt.www.suggest.handleResponse&q=" + key + "&cp=" + key.Length;
                         source = html.getWebPage();
-                        Regex r = new Regex("\"" + Regex.Escape(key));
+                        Regex r = new Regex("\"" + Regex.Escape(key), RegexOptions.IgnoreCase);
                         MatchCollection mc = r.Matches(source);
                         foreach (Match m in mc) {
                             int i1 = m.Index + m.Length;
@@ -542,8 +554,10 @@ namespace Keyword_Scraper {
                                     promoteWebsite = shortenUrl(promoteWebsite);
                                 ListViewItem item = new ListViewItem(newKey);
                                 item.SubItems.Add(promoteWebsite);
-                                listViewKeywords.Items.Add(item);
-                                labelSuggestionsFound.Text = "Suggestions found : " + listViewKeywords.Items.Count;
+                                this.Invoke((MethodInvoker)delegate {
+                                    listViewKeywords.Items.Add(item);
+                                    labelSuggestionsFound.Text = "Suggestions found : " + listViewKeywords.Items.Count;
+                                });
                             }
                         }
                     } catch { }
@@ -553,7 +567,7 @@ namespace Keyword_Scraper {
                     try {
                         html.URL = "http://ss.ask.com/query?fn=suggestCallBack&q=" + key + "&sstype=prefix&noCacheIE=";
                         source = html.getWebPage();
-                        Regex r = new Regex("<span class=\\\\\"suggest\\\\\">" + Regex.Escape(key) + "</span>");
+                        Regex r = new Regex("<span class=\\\\\"suggest\\\\\">" + Regex.Escape(key) + "</span>", RegexOptions.IgnoreCase);
                         MatchCollection mc = r.Matches(source);
                         foreach (Match m in mc) {
                             int i1 = m.Index + m.Length;
@@ -567,15 +581,19 @@ namespace Keyword_Scraper {
                                 promoteWebsite = shortenUrl(promoteWebsite);
                             ListViewItem item = new ListViewItem(newKey);
                             item.SubItems.Add(promoteWebsite);
-                            listViewKeywords.Items.Add(item);
-                            labelSuggestionsFound.Text = "Suggestions found : " + listViewKeywords.Items.Count;
+                            this.Invoke((MethodInvoker)delegate {
+                                listViewKeywords.Items.Add(item);
+                                labelSuggestionsFound.Text = "Suggestions found : " + listViewKeywords.Items.Count;
+                            });
                         }
                     } catch { }
                 }
             }
-            buttonStartSearch.Enabled = true;
+            this.Invoke((MethodInvoker)delegate { buttonStartSearch.Enabled = true; });
         }
         private void buttonStartSearch_Click(object sender, EventArgs e) {
+            searchKeywords = new ListViewItem[listViewMainKeywords.Items.Count];
+            listViewMainKeywords.Items.CopyTo(searchKeywords, 0);
             searchThreadStart = new ThreadStart(search);
             searchThread = new Thread(searchThreadStart);
             searchThread.Start();
