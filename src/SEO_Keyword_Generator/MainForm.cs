@@ -73,9 +73,9 @@ namespace Keyword_Scraper {
             this.textBoxAddKeyword = new System.Windows.Forms.TextBox();
             this.buttonAddKeyword = new System.Windows.Forms.Button();
             this.listViewMainKeywords = new System.Windows.Forms.ListView();
-            this.columnHeaderMainKeywords = (new System.Windows.Forms.ColumnHeader());
+            this.columnHeaderMainKeywords = new System.Windows.Forms.ColumnHeader();
             this.listViewKeywords = new System.Windows.Forms.ListView();
-            this.columnHeaderKeywords = (new System.Windows.Forms.ColumnHeader());
+            this.columnHeaderKeywords = new System.Windows.Forms.ColumnHeader();
             this.columnHeaderUrl = new System.Windows.Forms.ColumnHeader();
             this.buttonAddToMainKeywordsList = new System.Windows.Forms.Button();
             this.buttonSelectAll = new System.Windows.Forms.Button();
